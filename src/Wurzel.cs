@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Wurzel : MonoBehaviour {
+
+	public bool toBeOrNotToBe;
+
+	public void WatchRootsGrowFromBelow() {
+		Debug.Log("This might take a while");
+	}
+}
