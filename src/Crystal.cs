@@ -15,7 +15,7 @@ public class Crystal : MonoBehaviour {
 		if(hit.Length<=0){
 			Debug.LogWarning("Hit Sounds Missing, needs at least one!");
 		}
-		AudioSource.PlayClipAtPoint(hit[Random.Range(0,hit.Length-1)],transform.position);
+		AudioSource.PlayClipAtPoint(hit[Random.Range(0,hit.Length)],transform.position);
 		hitPoints--;
 		if(hitPoints < 1){
 			gameObject.SetActiveRecursively(false);

@@ -27,11 +27,12 @@ public class GameManager : MonoBehaviour {
 	public GameObject mapTrigger;
 
 	/// <summary>
-	/// Returns 0 once finished, because GameOver empties the miners slots while ranking.
+	/// Returns 0 while the own miner isn't registered: in the lobby, after a restart's reset, and
+	/// once finished, because GameOver empties the miners slots while ranking.
 	/// </summary>
 	public int MyScore {
 		get{
-			if(state!=GameState.Finished){
+			if(miners[playerNum]!=null){
 				return miners[playerNum].Score;
 			}
 			return 0;

@@ -100,7 +100,6 @@ public class Section : MonoBehaviour {
 
 	public void Mimic(Section sec){
 		for (int j=0; j<segments.Length; j++) {
-			for(int i=0;i<6;i++)
 				segments[j].CopyConnections(sec.segments[j]);
 		}
 	}
