@@ -141,10 +141,9 @@ public class GameManager : MonoBehaviour {
 		state = GameState.Finished;
 		//disable the player controls
 		foreach(Miner m in miners){
-			// Stops at the first empty slot, so only miners in consecutive slots from 0 are
-			// frozen.
+			// Skips the empty slots, so every registered miner is frozen.
 			if(m==null){
-				break;
+				continue;
 			}
 			m.GetComponent<CharacterMotor>().enabled = false;
 			m.GetComponent<FPSInputController>().enabled = false;
@@ -158,7 +157,7 @@ public class GameManager : MonoBehaviour {
 			int score = -1;
 			int player = -1;
 			Debug.Log("i"+i);
-			for(int j = 0; j < registeredPlayers;j++){
+			for(int j = 0; j < miners.Length;j++){
 				Debug.Log("j"+j+" "+score+" "+player);
 				if(miners[j]==null){
 					continue;

@@ -27,7 +27,7 @@ public class Goal : MonoBehaviour {
 			AudioSource.PlayClipAtPoint(creeaaak,transform.position);
 			open = true;
 			if(goal){
-				GameManager.GM.GameOver(int.Parse(other.tag.Substring(other.tag.Length-1,1)),1000);
+				GameManager.GM.GameOver(int.Parse(other.tag.Substring(other.tag.Length-1,1)),points);
 			}
 		}
     }

@@ -48,10 +48,10 @@ public class Miner : MonoBehaviour {
 					AudioSource.PlayClipAtPoint(steps[Random.Range(0, steps.Length)], transform.position);
 					stepIntervalCooldown = stepInterval;
 				} else {
-					// Airborne frames return before the position is sampled, so jumping never
-					// counts as walking.
+					// Airborne frames take the position as sampled before it is counted, so jumping
+					// never counts as walking.
 					if (GetComponent<CharacterMotor>().IsJumping())
-						return;
+						posLastFrame = transform.position;
 					stepIntervalCooldown -= (posLastFrame - transform.position).magnitude;
 					posLastFrame = transform.position;
 				}

@@ -5,19 +5,23 @@ public class NetworkGUI : MonoBehaviour {
 	public int listenPort = 50000;
 	public int remotePort = 50000;
 	public string ip = "127.0.0.1";
+	// the port fields' text as typed, so a field may be empty or half typed while editing
+	private string listenText, remoteText;
 		
 		
 	void OnGUI()
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("listen Port");
-			// int.Parse throws on empty or non-numeric text, so this field must always hold a
-			// number.
-			listenPort = int.Parse(GUILayout.TextField(listenPort.ToString()));
+			// a port keeps its last number while its text is no number
+			int port;
+			listenText = GUILayout.TextField(listenText ?? listenPort.ToString());
+			if (int.TryParse(listenText, out port)) listenPort = port;
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("remote Port");
-			remotePort = int.Parse(GUILayout.TextField(remotePort.ToString()));
+			remoteText = GUILayout.TextField(remoteText ?? remotePort.ToString());
+			if (int.TryParse(remoteText, out port)) remotePort = port;
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("IP");

@@ -14,8 +14,9 @@ public class TorstensPresent : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        // Only the local player's own miner, identified by its tag prefix, can finish the game.
-        if (other.gameObject.tag.StartsWith("Player" + GameManager.GM.playerNum))
+        // Only the local player's own miner, identified by its tag prefix, can finish the game, and
+        // only once.
+        if (!GIVEN && other.gameObject.tag.StartsWith("Player" + GameManager.GM.playerNum))
         {
             // GIVEN is static, so the finished flag stays set for every instance until the process
             // ends.

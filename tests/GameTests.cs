@@ -80,12 +80,14 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void PortThatIsNoNumberIsLoggedAndLeftAsItWas(){
+	public void PortFieldCanBeClearedAndRetypedWhileThePortKeepsItsLastNumber(){
 		Scenes.Start(false);
-		Play("", "type 2 abc; click Start Server");
-		Assert.Contains("error: FormatException", log.ToString());
+		string screen = Play("", "type 2 abc", "type 2 ", "");
+		Assert.Contains("listen Port {2:}\nremote Port {3:50000}\n", screen);
 		Assert.Equal(50000, Find<NetworkGUI>().listenPort);
-		Assert.False(Network.isServer);
+		Assert.DoesNotContain("error", log.ToString());
+		Play("type 2 6000", "click Start Server");
+		Assert.Contains("Server listening on port 6000", log.ToString());
 	}
 
 	[Fact]
@@ -232,8 +234,12 @@ public class GameTests {
 		Miner other = ((GameObject)Network.Instantiate(GameManager.GM.playerPrefab, Vector3.zero, Quaternion.identity, 0)).GetComponent<Miner>();
 		other.SetPlayer(1, "Bob");
 		other.Score = 2000;
+		// a slot left empty below a miner
+		Miner third = ((GameObject)Network.Instantiate(GameManager.GM.playerPrefab, Vector3.zero, Quaternion.identity, 0)).GetComponent<Miner>();
+		third.SetPlayer(3, "Cleo");
+		third.Score = 500;
 		string screen = Play("touch Goal", "");
-		Assert.Contains("Game Over\nBob 2000\nAnna 1000\n", screen);
+		Assert.Contains("Game Over\nBob 2000\nAnna 1000\nCleo 500\n", screen);
 		Assert.All(FindAll<CharacterMotor>(), m => Assert.False(m.enabled));
 		Assert.All(FindAll<Pickax>(), p => Assert.False(p.enabled));
 	}
