@@ -3,9 +3,6 @@ using UnityEngine;
 public class NetworkMiner : MonoBehaviour {
     public float speed = 10.0f;
 
-    public NetworkMiner() {
-    }
-
     void Start()
     {
     
